@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Plugin.Extension;
 using Resto.Front.Api;
 using Serilog;
 using Xunit;
@@ -56,5 +57,29 @@ namespace Plugin.Tests
             }, log);
         }
 
+        [Fact]
+        public void IikoSinkRoutesByLevel()
+        {
+            var error = new Exception("disk gone");
+            var log = TillLog(() =>
+            {
+                using (var logger = new LoggerConfiguration().WriteTo.IikoSink().CreateLogger())
+                {
+                    logger.Error(error, "Error with");
+                    logger.Error("Error without");
+                    logger.Information("Information");
+                    logger.Warning(error, "Warning with");
+                    logger.Fatal(error, "Till crashed");
+                }
+            });
+            Assert.Equal(new[]
+            {
+                "ERROR Error with System.Exception: disk gone",
+                "ERROR Error without",
+                "INFO Information",
+                "WARN Warning with",
+                "ERROR Till crashed System.Exception: disk gone",
+            }, log);
+        }
     }
 }

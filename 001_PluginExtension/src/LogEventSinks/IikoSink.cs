@@ -18,13 +18,12 @@ namespace Plugin.Extension.LogEventSinks
         {
             // A null format provider renders with the current culture.
             var message = logEvent.RenderMessage(_formatProvider);
-            // Only Error events carry the exception through; an exception attached at any other
-            // level is dropped.
-            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            // Error and Fatal events carry the exception through; the till's Warn and Info take none.
+            if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
             {
                 PluginContext.Log.Error(message, logEvent.Exception);
             }
-            else if (logEvent.Level == LogEventLevel.Error)
+            else if (logEvent.Level >= LogEventLevel.Error)
             {
                 PluginContext.Log.Error(message);
             }
