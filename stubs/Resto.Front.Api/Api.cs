@@ -92,16 +92,13 @@ namespace Resto.Front.Api
 namespace Resto.Front.Api.Attributes
 {
     /// <summary>
-    /// Names the licence module a plugin belongs to.
+    /// Names the licence module a plugin belongs to; the till checks it, nothing here does.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class PluginLicenseModuleIdAttribute : Attribute
     {
         public PluginLicenseModuleIdAttribute(int moduleId)
         {
-            ModuleId = moduleId;
         }
-
-        public int ModuleId { get; }
     }
 }
